@@ -36,5 +36,70 @@ namespace Agenda.Api.Tests
             HttpResponseMessage interfaceSwagger = await _cliente.GetAsync("swagger/index.html");
             Assert.Equal(HttpStatusCode.OK, interfaceSwagger.StatusCode);
         }
+
+        [Fact]
+        public async Task WorkerInfo_ServicoEmExecucao()
+        {
+            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/info?nomeWorker=agendaworker");
+            JsonElement info = await LerJson(resposta);
+
+            Assert.Equal(HttpStatusCode.OK, resposta.StatusCode);
+            Assert.Equal("Agenda Worker", info.GetProperty("displayName").GetString());
+            Assert.True(info.GetProperty("isRunning").GetBoolean());
+            Assert.False(info.GetProperty("isStopped").GetBoolean());
+        }
+
+        [Fact]
+        public async Task WorkerInfo_ServicoParado()
+        {
+            JsonElement info = await LerJson(await _cliente.GetAsync("api/monitor/worker/info?nomeWorker=AgendaNotificacoes"));
+
+            Assert.True(info.GetProperty("isStopped").GetBoolean());
+            Assert.True(info.GetProperty("canStart").GetBoolean());
+            Assert.False(info.GetProperty("isRunning").GetBoolean());
+        }
+
+        [Fact]
+        public async Task WorkerInfo_ServicoInexistente_RespondeNotFound()
+        {
+            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/info?nomeWorker=Inexistente");
+            JsonElement info = await LerJson(resposta);
+
+            Assert.Equal(HttpStatusCode.NotFound, resposta.StatusCode);
+            Assert.StartsWith("Error: Service not found", info.GetProperty("status").GetString());
+        }
+
+        [Fact]
+        public async Task WorkerInfo_SemNome_RespondeErro()
+        {
+            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/info?nomeWorker=");
+            JsonElement info = await LerJson(resposta);
+
+            Assert.Equal(HttpStatusCode.OK, resposta.StatusCode);
+            Assert.StartsWith("Error:", info.GetProperty("status").GetString());
+        }
+
+        [Fact]
+        public async Task WorkerStatus_EmExecucao()
+        {
+            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/status?nomeWorker=AgendaWorker");
+
+            Assert.Equal(HttpStatusCode.OK, resposta.StatusCode);
+            Assert.Equal("Em execução", await resposta.Content.ReadAsStringAsync());
+        }
+
+        [Fact]
+        public async Task WorkerStatus_Pausado_RespondeBadRequest()
+        {
+            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/status?nomeWorker=AgendaRelatorios");
+
+            Assert.Equal(HttpStatusCode.BadRequest, resposta.StatusCode);
+            Assert.Equal("Worker parado ou não encontrado.", await resposta.Content.ReadAsStringAsync());
+        }
+
+        private static async Task<JsonElement> LerJson(HttpResponseMessage resposta)
+        {
+            return JsonDocument.Parse(await resposta.Content.ReadAsStringAsync()).RootElement;
+        }
     }
 }
