@@ -20,8 +20,6 @@ namespace System.ServiceProcess
 
     internal enum ServiceType
     {
-        KernelDriver = 1,
-        FileSystemDriver = 2,
         Win32OwnProcess = 16,
         Win32ShareProcess = 32,
     }

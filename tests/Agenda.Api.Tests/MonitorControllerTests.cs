@@ -59,42 +59,27 @@ namespace Agenda.Api.Tests
             Assert.False(info.GetProperty("isRunning").GetBoolean());
         }
 
-        [Fact]
-        public async Task WorkerInfo_ServicoInexistente_RespondeNotFound()
+        [Theory]
+        [InlineData("Inexistente", HttpStatusCode.NotFound, "Error: Service not found")]
+        [InlineData("", HttpStatusCode.OK, "Error:")]
+        public async Task WorkerInfo_NomeInvalido_RespondeErro(string nome, HttpStatusCode codigo, string inicioStatus)
         {
-            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/info?nomeWorker=Inexistente");
+            HttpResponseMessage resposta = await _cliente.GetAsync($"api/monitor/worker/info?nomeWorker={nome}");
             JsonElement info = await LerJson(resposta);
 
-            Assert.Equal(HttpStatusCode.NotFound, resposta.StatusCode);
-            Assert.StartsWith("Error: Service not found", info.GetProperty("status").GetString());
+            Assert.Equal(codigo, resposta.StatusCode);
+            Assert.StartsWith(inicioStatus, info.GetProperty("status").GetString());
         }
 
-        [Fact]
-        public async Task WorkerInfo_SemNome_RespondeErro()
+        [Theory]
+        [InlineData("AgendaWorker", HttpStatusCode.OK, "Em execução")]
+        [InlineData("AgendaRelatorios", HttpStatusCode.BadRequest, "Worker parado ou não encontrado.")]
+        public async Task WorkerStatus(string nome, HttpStatusCode codigo, string mensagem)
         {
-            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/info?nomeWorker=");
-            JsonElement info = await LerJson(resposta);
+            HttpResponseMessage resposta = await _cliente.GetAsync($"api/monitor/worker/status?nomeWorker={nome}");
 
-            Assert.Equal(HttpStatusCode.OK, resposta.StatusCode);
-            Assert.StartsWith("Error:", info.GetProperty("status").GetString());
-        }
-
-        [Fact]
-        public async Task WorkerStatus_EmExecucao()
-        {
-            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/status?nomeWorker=AgendaWorker");
-
-            Assert.Equal(HttpStatusCode.OK, resposta.StatusCode);
-            Assert.Equal("Em execução", await resposta.Content.ReadAsStringAsync());
-        }
-
-        [Fact]
-        public async Task WorkerStatus_Pausado_RespondeBadRequest()
-        {
-            HttpResponseMessage resposta = await _cliente.GetAsync("api/monitor/worker/status?nomeWorker=AgendaRelatorios");
-
-            Assert.Equal(HttpStatusCode.BadRequest, resposta.StatusCode);
-            Assert.Equal("Worker parado ou não encontrado.", await resposta.Content.ReadAsStringAsync());
+            Assert.Equal(codigo, resposta.StatusCode);
+            Assert.Equal(mensagem, await resposta.Content.ReadAsStringAsync());
         }
 
         private static async Task<JsonElement> LerJson(HttpResponseMessage resposta)
