@@ -24,7 +24,7 @@ namespace System.ServiceProcess
         Win32ShareProcess = 32,
     }
 
-    internal class ServiceController
+    internal class ServiceController : IDisposable
     {
         private static readonly JsonSerializerOptions _opcoes = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
 
@@ -52,6 +52,14 @@ namespace System.ServiceProcess
         /// Drops the kept service, so the next read sees services.json as it is now.
         /// </summary>
         public void Refresh()
+        {
+            _servico = null;
+        }
+
+        /// <summary>
+        /// Holds no handle to the manager; drops the kept service.
+        /// </summary>
+        public void Dispose()
         {
             _servico = null;
         }

@@ -13,7 +13,7 @@ namespace Agenda.Servicos
             {
                 // The constructor does not check that the service exists; a missing name surfaces
                 // as InvalidOperationException when a property is first read.
-                ServiceController serviceController = new ServiceController(nomeWorker);
+                using ServiceController serviceController = new ServiceController(nomeWorker);
 
                 // Refresh makes Status and the other properties reflect the service's current
                 // state rather than cached values.
@@ -79,7 +79,7 @@ namespace Agenda.Servicos
         {
             try
             {
-                ServiceController serviceController = new ServiceController(nomeWorker);
+                using ServiceController serviceController = new ServiceController(nomeWorker);
 
                 serviceController.Refresh();
 
