@@ -61,7 +61,7 @@ namespace Agenda.Api.Tests
 
         [Theory]
         [InlineData("Inexistente", HttpStatusCode.NotFound, "Error: Service not found")]
-        [InlineData("", HttpStatusCode.OK, "Error:")]
+        [InlineData("", HttpStatusCode.BadRequest, "Error:")]
         public async Task WorkerInfo_NomeInvalido_RespondeErro(string nome, HttpStatusCode codigo, string inicioStatus)
         {
             HttpResponseMessage resposta = await _cliente.GetAsync($"api/monitor/worker/info?nomeWorker={nome}");

@@ -32,6 +32,11 @@ namespace Agenda.Api.Controllers
                 // Retornar NotFound se o serviço não foi encontrado
                 return NotFound(workerInfo);
             }
+            else if (status.StartsWith("Error:"))
+            {
+                // Retornar BadRequest para os demais erros, como o nome do worker vazio
+                return BadRequest(workerInfo);
+            }
             else
             {
                 // Retornar OK se tudo estiver correto
