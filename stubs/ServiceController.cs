@@ -57,11 +57,10 @@ namespace System.ServiceProcess
         }
 
         /// <summary>
-        /// Holds no handle to the manager; drops the kept service.
+        /// Holds no handle to the manager, so there is nothing to release.
         /// </summary>
         public void Dispose()
         {
-            _servico = null;
         }
 
         private Servico Carregado => _servico ??= Carregar();
