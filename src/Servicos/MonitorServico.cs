@@ -19,8 +19,8 @@ namespace Agenda.Servicos
                 // state rather than cached values.
                 serviceController.Refresh();
 
-                bool isRunning = serviceController.Status.ToString().Equals(ServiceControllerStatus.Running.ToString());
-                bool isStopped = serviceController.Status.ToString().Equals(ServiceControllerStatus.Stopped.ToString());
+                bool isRunning = serviceController.Status == ServiceControllerStatus.Running;
+                bool isStopped = serviceController.Status == ServiceControllerStatus.Stopped;
 
                 WorkerInfo workerInfo = new WorkerInfo
                 {
@@ -83,8 +83,7 @@ namespace Agenda.Servicos
 
                 serviceController.Refresh();
 
-                bool isRunning = serviceController.Status.ToString().Equals(ServiceControllerStatus.Running.ToString());
-                bool isStopped = serviceController.Status.ToString().Equals(ServiceControllerStatus.Stopped.ToString());
+                bool isRunning = serviceController.Status == ServiceControllerStatus.Running;
                                 
                 if (isRunning)
                 {
