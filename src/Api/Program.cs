@@ -44,7 +44,7 @@ namespace Agenda.Api
             // the UI finds no document.
             app.UseSwaggerUI(c =>
             {
-                c.SwaggerEndpoint($"/swagger/v1/swagger.json", $"API Monitoramento Workers v1");
+                c.SwaggerEndpoint("/swagger/v1/swagger.json", "API Monitoramento Workers v1");
                 c.RoutePrefix = "swagger";
             });
             #endregion
