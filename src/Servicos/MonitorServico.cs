@@ -30,7 +30,7 @@ namespace Agenda.Servicos
                     ServiceType = serviceController.ServiceType.ToString(),
                     StartType = "Não implementado",
                     CanStop = serviceController.CanStop,
-                    CanStart = serviceController.Status == ServiceControllerStatus.Stopped,
+                    CanStart = isStopped,
                     CanPauseAndContinue = serviceController.CanPauseAndContinue,
                     IsRunning = isRunning,
                     IsStopped = isStopped,
